@@ -432,6 +432,7 @@ namespace NT88Test
             // twice in a row starts from the same input.
             iv = System.Text.Encoding.GetEncoding("gb2312").GetBytes(str1);
             pBuffer = System.Text.Encoding.GetEncoding("gb2312").GetBytes(str2);
+            Array.Resize(ref pBuffer, nLength);
            
             Rtn = NT88API.NT3DESCBCEncrypt(iv, pBuffer, nLength);
             if (Rtn != 0)

@@ -104,5 +104,15 @@ namespace NT88Test.Tests
             FindAndLogin(Environment.GetEnvironmentVariable("NT88_PASSWORD"));
             Assert.Equal("许可证验证失败，错误码:8", Click("btnCheckLicense"));
         }
+
+        [Fact]
+        public void EncryptThenDecryptGivesTheTextBack()
+        {
+            FindAndLogin(Environment.GetEnvironmentVariable("NT88_PASSWORD"));
+            string encrypted = Click("btn3DESEncrypt");
+            Assert.StartsWith("数据加密成功，加密后数据为：", encrypted);
+            Assert.DoesNotContain("NT88TEST", encrypted);
+            Assert.Equal("数据解密成功，解密后数据为：NT88TESTNT88TEST     " + new string('\0', 11), Click("btn3DESDecrypt"));
+        }
     }
 }
