@@ -492,7 +492,15 @@ namespace NT88Test
         private void btnNTLogout_Click(object sender, System.EventArgs e)
         {
             Rtn = NT88API.NTLogout();
-            listBox1.Items.Add("登出加密锁成功");
+            if (Rtn != 0)
+            {
+                listBox1.Items.Add("登出加密锁失败，错误码:" + Rtn.ToString());
+                return;
+            }
+            else
+            {
+                listBox1.Items.Add("登出加密锁成功");
+            }
         }
 
 

@@ -121,6 +121,8 @@ int NTCheckLicense(int license)
 
 int NTLogout(void)
 {
+    if (!found)
+        return NT88_ERR_NO_KEY;
     logged_in = 0;
     return 0;
 }
