@@ -299,7 +299,6 @@ namespace NT88Test
 
         //加密锁变量定义
         int Rtn = 1;
-        string sStr = "";
 
         string str1 = "hello NT";
         string str2 = "NT88TESTNT88TEST     ";
