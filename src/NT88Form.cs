@@ -383,7 +383,7 @@ namespace NT88Test
             // the data area.
             int offset = 0;
             int nDataLen = 32;
-            byte[] pWritebuffer = new byte[32];
+            byte[] pWritebuffer = new byte[nDataLen];
             // gb2312 turns each Chinese character into two bytes, so at most 16 such characters
             // fit in the 32-byte buffer.
             byte[] textBytes = System.Text.Encoding.GetEncoding("gb2312").GetBytes(textread.Text);
@@ -411,7 +411,7 @@ namespace NT88Test
             // show that text.
             int offset = 0;
             int nDataLen = 32;
-            byte[] pReadbuffer = new byte[32];
+            byte[] pReadbuffer = new byte[nDataLen];
             Rtn = NT88API.NTRead(offset, nDataLen, pReadbuffer);
             if (Rtn != 0)
             {
